@@ -57,10 +57,10 @@ namespace C1.Web.C1Command
 							}	}
 			
 			/// <summary>
-			/// MenuLayout here is never NotSet, so in practice this always returns Vertical.
+			/// MenuLayout here is never Auto, so in practice this always returns Vertical.
 			/// </summary>
 			public override MenuLayoutEnum GetMenuLayout()
-			{	if (MenuLayout != MenuLayoutEnum.NotSet) return MenuLayout;
+			{	if (MenuLayout != MenuLayoutEnum.Auto) return MenuLayout;
 				if (this.ParentMenu != null) return this.ParentMenu.GetMenuLayout();
 				return MenuLayoutEnum.Vertical;
 			}

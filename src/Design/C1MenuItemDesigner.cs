@@ -630,7 +630,7 @@ namespace C1.Web.C1Command.Design
 				cssClass = _MenuItem.DisabledStyle.CssClass;
 				if (WebControlHelper.IsNullOrBlank(cssClass) && _ParentMenu != null)
 				{
-					cssClass = _ParentMenu.DisabledItemStyle.GetItemClass();	// inherit from parent
+					cssClass = _ParentMenu.DisabledItemStyle.ResolveCssClass();	// inherit from parent
 				}
 			}
 			else if (onTopSelected)
@@ -638,7 +638,7 @@ namespace C1.Web.C1Command.Design
 				cssClass = _MenuItem.SelectedStyle.CssClass;
 				if (WebControlHelper.IsNullOrBlank(cssClass) && _ParentMenu != null)
 				{
-					cssClass = _ParentMenu.SelectedItemStyle.GetItemClass();	// inherit from parent
+					cssClass = _ParentMenu.SelectedItemStyle.ResolveCssClass();	// inherit from parent
 				}
 			}
 			else
@@ -646,7 +646,7 @@ namespace C1.Web.C1Command.Design
 				cssClass = _MenuItem.ControlStyle.CssClass;
 				if (WebControlHelper.IsNullOrBlank(cssClass) && _ParentMenu != null)
 				{
-					cssClass = _ParentMenu.ItemStyle.GetItemClass();	// inherit from parent
+					cssClass = _ParentMenu.ItemStyle.ResolveCssClass();	// inherit from parent
 				}
 			}
 			WebControlHelper.WriteAttributeIfNotEmpty(w, "CLASS", cssClass);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using C1.Design;
 using C1.Util.Localization;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;

@@ -1,4 +1,3 @@
-using C1.Design;
 using C1.Util.Localization;
 using System.ComponentModel;
 using System.ComponentModel.Design;

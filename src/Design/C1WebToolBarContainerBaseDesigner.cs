@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Collections;
-using C1.Design;
 using C1.Util.Localization;
 using System.ComponentModel;
 using System.ComponentModel.Design;

@@ -1,5 +1,4 @@
 using System.Collections;
-using C1.Design;
 using C1.Util.Localization;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;

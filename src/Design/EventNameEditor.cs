@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
-using C1.Design;
 using mshtml;
 namespace C1.Web.C1Command.Design
 {
