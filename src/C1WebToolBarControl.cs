@@ -509,14 +509,13 @@ namespace C1.Web.C1Command
 			if (!Enabled)
 			{
 				// The disabled style is built as own DisabledStyle, then the container's disabled
-				// style, then the normal style. Only the local st variable is replaced, so the
-				// caller's renderStyle is not changed by this branch.
+				// style, then the normal style, and copied into st, the caller's renderStyle.
 				C1WebToolBarStyle stDisabled = new C1WebToolBarStyle();
 				stDisabled.CopyFrom(DisabledStyle);
 				if (container != null)
 					stDisabled.MergeWith((GetBaseComposedStyle("DisabledStyle")));
 				stDisabled.MergeWith(st);
-				st = stDisabled;
+				st.CopyFrom(stDisabled);
 			}
 
 			// SELECTED style attribute - write

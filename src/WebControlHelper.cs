@@ -71,8 +71,8 @@ namespace C1.Web.C1Command
 			if (target == subMenu)
 				return true;
 
-			// check for circular loop in control tree.
-			if (visitedIds.Contains(subMenu.ID))
+			// check for circular loop in control tree; a control without an ID is no loop.
+			if (subMenu.ID != null && visitedIds.Contains(subMenu.ID))
 				throw new Exception(string.Format("Circular loop in menu tree, ID=\"{0}\".",subMenu.ID));
 			
 			// here we remember all ID's that have been iterated by this recurssive call, in an array list.

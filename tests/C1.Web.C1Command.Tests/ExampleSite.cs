@@ -82,9 +82,11 @@ namespace C1.Web.C1Command.Tests
 		readonly string _url;
 		public string Html;
 
-		public Browser(ExampleSite site)
+		public Browser(ExampleSite site, string userAgent = null)
 		{
 			_url = site.Url + "Default.aspx";
+			if (userAgent != null)
+				_client.DefaultRequestHeaders.TryAddWithoutValidation("User-Agent", userAgent);
 			Html = _client.GetStringAsync(_url).Result;
 		}
 

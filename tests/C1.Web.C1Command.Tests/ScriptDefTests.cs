@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using System.ComponentModel;
 using C1.Web.C1Command;
 using Xunit;
@@ -33,6 +34,22 @@ namespace C1.Web.C1Command.Tests
 			ScriptDefCollection odd = (ScriptDefCollection)Converter.ConvertFrom("a:b;c");
 			Assert.Single(odd);
 			Assert.Equal(-1, odd.Find("c"));
+		}
+
+		[Fact]
+		public void AppendToDictionaryJoinsCodeForOneEventWithSemicolon()
+		{
+			StringDictionary events = new StringDictionary();
+			events["onmousedown"] = "a()";
+			events["onmouseover"] = "b();";
+			ScriptDefCollection scripts = new ScriptDefCollection();
+			scripts["onmousedown"] = "c(\"x\")";
+			scripts["onmouseover"] = "d()";
+			scripts["onclick"] = " ";
+			scripts.AppendToDictionary(events);
+			Assert.Equal("a();c(&#34;x&#34;)", events["onmousedown"]);
+			Assert.Equal("b();d()", events["onmouseover"]);
+			Assert.Null(events["onclick"]);
 		}
 	}
 }
