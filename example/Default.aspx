@@ -51,7 +51,7 @@
 		<c1c:C1WebMenu ID="XmlMenu" runat="server" />
 
 		<c1c:C1WebToolBar ID="ToolBar" runat="server">
-			<c1c:C1WebToolBarButton ID="SaveButton" runat="server" Text="Save" OnClick="SaveButton_Click" />
+			<c1c:C1WebToolBarButton ID="SaveButton" runat="server" Text="Save" OnClick="SaveButton_Click" HoverStyle-BackColor="Yellow" />
 			<c1c:C1WebToolBarButton ID="HomeButton" runat="server" Text="Home" LinkUrl="Default.aspx" />
 			<c1c:C1WebToolBarButton ID="PrintButton" runat="server" Text="Print" Enabled="false" />
 			<c1c:C1WebToolBarSeparator ID="Separator1" runat="server" />

@@ -105,6 +105,7 @@ namespace C1.Web.C1Command
 		/// </summary>
 		protected override Style CreateControlStyle()
 		{
+			if (_ButtonStyle != null) return base.CreateControlStyle();
 			Style style =base.CreateControlStyle();
 
 			_ButtonStyle =new C1WebToolBarStyle();

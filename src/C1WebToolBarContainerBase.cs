@@ -248,6 +248,8 @@ namespace C1.Web.C1Command
 		/// </summary>
 		protected override Style CreateControlStyle() 
 		{
+			// A getter may have run this before ControlStyle was made: keep the item styles it made.
+			if (_ItemStyle != null) return base.CreateControlStyle();
 			_ItemStyle = new C1WebToolBarStyle();
 			_ItemStyle.BackColor = Color.Silver;
 			_ItemStyle.BorderColor = Color.Silver;

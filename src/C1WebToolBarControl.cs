@@ -417,8 +417,9 @@ namespace C1.Web.C1Command
 		/// <returns>Style object.</returns>
 		protected override Style CreateControlStyle()
 		{
-			// The state styles are created together with ControlStyle. The getters call
-			// CreateControlStyle so that these fields are never null once ControlStyle exists.
+			// The state styles are created once, by the first of the getters or ControlStyle. The
+			// getters call CreateControlStyle so that these fields are never null.
+			if (selectedStyle != null) return base.CreateControlStyle();
 			selectedStyle = new C1WebToolBarStyle();
 			disabledStyle = new C1WebToolBarStyle();
 			hoverStyle = new C1WebToolBarStyle();

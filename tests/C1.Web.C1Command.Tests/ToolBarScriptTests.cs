@@ -45,8 +45,10 @@ namespace C1.Web.C1Command.Tests
 			using (Chrome c = new Chrome(_site))
 			{
 				c.Hover("SaveButton");
+				Assert.Equal("rgba(255, 255, 0, 1)", c["SaveButton"].GetCssValue("background-color"));
 				Assert.Equal("outset", c["SaveButton"].GetCssValue("border-top-style"));
 				c.Hover("Result");
+				Assert.Equal("rgba(192, 192, 192, 1)", c["SaveButton"].GetCssValue("background-color"));
 				Assert.Equal("solid", c["SaveButton"].GetCssValue("border-top-style"));
 			}
 		}
