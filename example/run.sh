@@ -43,7 +43,7 @@ http {
 }
 CONF
 
-fastcgi-mono-server4 /applications=/:"$site" /socket=unix:"$run/fcgi.sock" /filemode=0600 &
+fastcgi-mono-server4 /applications=/:"$site" /socket=unix:"$run/fcgi.sock" &
 mono_pid=$!
 nginx -c "$run/nginx.conf" -p "$run" &
 nginx_pid=$!
