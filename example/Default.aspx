@@ -48,7 +48,7 @@
 			<c1c:C1MenuItem ID="HtmlItem" runat="server" Text="HTML" CommandName="Export" CommandArgument="html" />
 		</c1c:C1SubMenu>
 
-		<c1c:C1WebMenu ID="XmlMenu" runat="server" />
+		<c1c:C1WebMenu ID="XmlMenu" runat="server" OnItemCommand="Menu_ItemCommand" />
 
 		<c1c:C1WebToolBar ID="ToolBar" runat="server">
 			<c1c:C1WebToolBarButton ID="SaveButton" runat="server" Text="Save" OnClick="SaveButton_Click" HoverStyle-BackColor="Yellow" />

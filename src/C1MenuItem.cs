@@ -448,8 +448,9 @@ namespace C1.Web.C1Command
 
 		#endregion
 		/// <summary>
-		/// Builds a submenu, gives it a session-unique ID, and adds it at page level, not under
-		/// this item. It takes the root ID and width from the parent menu when there is one.
+		/// Builds a submenu, gives it a generated ID (the same on each request that builds it in
+		/// the same order), and adds it at page level, not under this item. It takes the root ID
+		/// and width from the parent menu when there is one.
 		/// </summary>
 		public C1MenuBase AddSubMenu()
 		{

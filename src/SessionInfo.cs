@@ -108,13 +108,19 @@ namespace C1.Web.C1Command
 			}
 		}
 		/// <summary>
-		/// Per-session counter, so ids are unique only within one session's object, e.g. c1cRtUid1,
-		/// then c1cRtUid2.
+		/// Per-request counter, kept in the request's items, so a tree built again in the same order
+		/// gets the same ids on every request, e.g. c1cRtUid1, then c1cRtUid2.
+		/// This field counts only where there is no request.
 		/// </summary>
 		int ___TrackObjectID = 1;
 		public string GenerateUid()
 		{
-			return "c1cRtUid" + ___TrackObjectID++;
+			System.Web.HttpContext context = System.Web.HttpContext.Current;
+			if (context == null)
+				return "c1cRtUid" + ___TrackObjectID++;
+			int id = context.Items[sessionKey] == null ? 1 : (int)context.Items[sessionKey];
+			context.Items[sessionKey] = id + 1;
+			return "c1cRtUid" + id;
 		}
 
 	}
