@@ -731,7 +731,7 @@ namespace C1.Web.C1Command
 				// same value again does not unpush the other buttons.
 				if (prevValue != IsPushed)
 				{
-					C1WebToolBarToggleGroup wbtg = this.Parent as C1WebToolBarToggleGroup;
+					C1WebToolBarToggleGroupBase wbtg = this.Parent as C1WebToolBarToggleGroupBase;
 					if (wbtg != null)
 						wbtg.UnpushOtherButtons(this);
 				}

@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Web.UI.WebControls;
 using C1.Web.C1Command;
 using Xunit;
@@ -43,6 +44,33 @@ namespace C1.Web.C1Command.Tests
 			Assert.Equal(new Unit("9px"), separator.Height);
 			Assert.Equal(Unit.Empty, separator.Width);
 			Assert.Equal(new Unit("9px"), separator.GapWidth);
+		}
+
+		[Fact]
+		public void ItemStylesSetBeforeControlStyleIsMadeAreKept()
+		{
+			C1WebToolBarToggleGroup group = new C1WebToolBarToggleGroup();
+			group.HoverItemStyle.BackColor = Color.Yellow;
+			group.ItemStyle.ForeColor = Color.Navy;
+			Assert.NotNull(group.ControlStyle);
+			Assert.Equal(Color.Yellow, group.HoverItemStyle.BackColor);
+			Assert.Equal(Color.Navy, group.ItemStyle.ForeColor);
+			Assert.Equal(Color.Silver, group.ItemStyle.BackColor);
+		}
+
+		[Fact]
+		public void PushingAnItemOfAToggleGroupBarContainerUnpushesTheOther()
+		{
+			C1WebGroupBarItemsContainer items = new C1WebGroupBarItemsContainer();
+			items.IsToggleGroup = true;
+			C1WebGroupBarItem first = new C1WebGroupBarItem();
+			C1WebGroupBarItem second = new C1WebGroupBarItem();
+			items.Controls.Add(first);
+			items.Controls.Add(second);
+			first.IsPushed = true;
+			second.IsPushed = true;
+			Assert.False(first.IsPushed);
+			Assert.True(second.IsPushed);
 		}
 	}
 }
