@@ -221,6 +221,8 @@ namespace C1.Web.C1Command
 			/// </summary>
 			private static string EscapeReserved(string val)
 			{
+				if (val == null)
+					return string.Empty;
 				StringBuilder buff = new StringBuilder(val.Length + 16);
 				foreach (char c in val)
 				{

@@ -67,8 +67,10 @@ namespace C1.Web.C1Command
 					return null;
 				}
 
-				// find the matching component by name
-				IContainer container = context.Container;
+				// find the matching component by name; without a context there is none to find
+				IContainer container = context == null ? null : context.Container;
+				if (container == null)
+					return null;
 				// go through our components
 				foreach (IComponent component in container.Components)
 				{ 

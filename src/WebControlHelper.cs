@@ -178,6 +178,8 @@ namespace C1.Web.C1Command
 											'"',
 											'\''
 										} ,A);
+			if (C < 0)
+				return string.Empty;	// no closing quote
 			// Takes the text up to the next quote of either kind, so a value opened with one quote
 			// kind and holding the other ends early.
 			return ss.Substring(A,C-A);
