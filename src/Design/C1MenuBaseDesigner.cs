@@ -271,6 +271,18 @@ namespace C1.Web.C1Command.Design
 		/// </summary>
 		protected override void OnBehaviorDetaching()
 		{
+			IHTMLElement el = Behavior.DesignTimeElement as IHTMLElement;
+			el.onkeypress = null;
+
+			IHTMLElement2 el2 = Behavior.DesignTimeElement as IHTMLElement2;
+			el2.onresize = null;
+			el2.ondrop = null;
+			el2.ondragover = null;
+			el2.ondragenter = null;
+
+			IHTMLElement3 el3 = Behavior.DesignTimeElement as IHTMLElement3;
+			el3.onresizestart = null;
+			el3.onresizeend = null;
 			base.OnBehaviorDetaching();
 		} 
 

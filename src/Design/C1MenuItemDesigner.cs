@@ -274,11 +274,11 @@ namespace C1.Web.C1Command.Design
 			{
 				if (m_verbs != null)
 				{
-					// insert and append are relative to parent control
+					// insert and append are relative to parent control; a submenu needs a parent menu
 					bool enable = _MenuItem.Parent != null;
 					((MenuCommand)m_verbs[0]).Enabled = enable;
 					((MenuCommand)m_verbs[1]).Enabled = enable;
-					((MenuCommand)m_verbs[2]).Enabled = true;
+					((MenuCommand)m_verbs[2]).Enabled = _ParentMenu != null;
 				}
 				return m_verbs;
 			}
@@ -372,7 +372,7 @@ namespace C1.Web.C1Command.Design
 					foreach(IHTMLElement ce in cols)
 					{
 						if(ce.tagName.ToLower() == "form"
-							&& ce.getAttribute("runat",0).ToString().ToLower() == "server") // runat?
+							&& Convert.ToString(ce.getAttribute("runat",0)).ToLower() == "server") // runat?
 						{
 							bodyel = ce;
 							break;
@@ -432,7 +432,7 @@ namespace C1.Web.C1Command.Design
 			// resize event handles it.
 			if(e.Component == this.Component)	//this item
 			{
-				if (e.Member.Name == "Width" && !m_resizeInprogress)
+				if (e.Member != null && e.Member.Name == "Width" && !m_resizeInprogress)
 				{
 					ResizeParentMenu();
 				}

@@ -30,7 +30,6 @@ namespace C1.Web.C1Command.Design
 				if (editorService != null)
 				{
 					ListBox b = CreateControl(value as string);
-					b.Click += new EventHandler (OnClick);
 					confirm = false;
 					editorService.DropDownControl(b);
 					if (confirm)
@@ -72,10 +71,11 @@ namespace C1.Web.C1Command.Design
 		private EventNameListBox CreateControl(string selected)
 		{
 			// One list box is built per editor instance and reused across edits, so the Click
-			// handler is added again on every EditValue call.
+			// handler is added once, with the list box.
 			if (listBox == null)
 			{
 				listBox = new EventNameListBox();
+				listBox.Click += new EventHandler (OnClick);
 				listBox.BorderStyle = BorderStyle.None;
 				listBox.Items.AddRange(jsEvents);
 				listBox.Sorted = true;
