@@ -761,8 +761,8 @@ namespace C1.Web.C1Command
 						{
 							sb.AppendFormat("<div STYLE=\"float:left;width:{0};{1}\">{2}</div>",
 							 iconWidth,
-							 patterns.DropDownArrow.Second,
-							 patterns.DropDownArrow.First);
+							 patterns.CheckMark.Second,
+							 patterns.CheckMark.First);
 						}
 						else
 						{
@@ -823,8 +823,8 @@ namespace C1.Web.C1Command
 				if(!Radio)
 				{
 					sb.AppendFormat("<span STYLE=\"{1}\">{0}&nbsp;</span>",
-						patterns.DropDownArrow.First,
-						patterns.DropDownArrow.Second);
+						patterns.CheckMark.First,
+						patterns.CheckMark.Second);
 				}
 				else
 				{

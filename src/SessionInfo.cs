@@ -8,7 +8,7 @@ namespace C1.Web.C1Command
 	{
 		public System.Web.UI.Pair RightArrow = null;
 		public System.Web.UI.Pair DownArrow = null;
-		public System.Web.UI.Pair DropDownArrow = null;
+		public System.Web.UI.Pair CheckMark = null;
 		public System.Web.UI.Pair Bullet = null;
 		public bool SupportsStyles = true;
 
@@ -53,7 +53,7 @@ namespace C1.Web.C1Command
 			SupportsStyles = true;
 			RightArrow = new Pair("4","font-family:webdings;");
 			DownArrow = new Pair("6","font-family:webdings;");
-			DropDownArrow = new Pair("a","font-family:webdings;");
+			CheckMark = new Pair("a","font-family:webdings;");
 			Bullet = new Pair("&nbsp;&bull;",string.Empty);
 		}
 
@@ -81,20 +81,20 @@ namespace C1.Web.C1Command
 			{
 				// Only "ie" and "netscape" on a Windows platform get the webdings glyphs; every
 				// other case gets entity arrows, since the font may be absent there.
-				switch (string.IsInterned(browser))
+				switch (browser)
 				{
 					case "ie" :
 					case "netscape" :
 						RightArrow = new Pair("4","font-family:webdings;");
 						DownArrow = new Pair("6","font-family:webdings;");
-						DropDownArrow = new Pair("a","font-family:webdings;");
+						CheckMark = new Pair("a","font-family:webdings;");
 						Bullet = new Pair("&nbsp;&bull;",string.Empty);
 						break;
 
 					default :
 						RightArrow = new Pair("&rArr;",string.Empty);
 						DownArrow = new Pair("&dArr;",string.Empty);
-						DropDownArrow = new Pair("&nbsp;<b>v</b>",string.Empty);
+						CheckMark = new Pair("&nbsp;<b>v</b>",string.Empty);
 						Bullet = new Pair("&nbsp;&bull;",string.Empty);
 						break;
 				}
@@ -103,7 +103,7 @@ namespace C1.Web.C1Command
 			{
 				RightArrow = new Pair("&rArr;",string.Empty);
 				DownArrow = new Pair("&dArr;",string.Empty);
-				DropDownArrow = new Pair("&nbsp;<b>v</b>",string.Empty);
+				CheckMark = new Pair("&nbsp;<b>v</b>",string.Empty);
 				Bullet = new Pair("&nbsp;&bull;",string.Empty);
 			}
 		}
@@ -112,12 +112,12 @@ namespace C1.Web.C1Command
 		/// gets the same ids on every request, e.g. c1cRtUid1, then c1cRtUid2.
 		/// This field counts only where there is no request.
 		/// </summary>
-		int ___TrackObjectID = 1;
+		int _trackObjectID = 1;
 		public string GenerateUid()
 		{
 			System.Web.HttpContext context = System.Web.HttpContext.Current;
 			if (context == null)
-				return "c1cRtUid" + ___TrackObjectID++;
+				return "c1cRtUid" + _trackObjectID++;
 			int id = context.Items[sessionKey] == null ? 1 : (int)context.Items[sessionKey];
 			context.Items[sessionKey] = id + 1;
 			return "c1cRtUid" + id;
