@@ -21,12 +21,12 @@ namespace C1.Web.C1Command
 	public abstract class C1WebToolBarControl : WebControl, IPostBackEventHandler, INotifier, IPostBackDataHandler
 	{
 		private const int ParentLayoutChangedMessage = 1;
-		private const int EndModalDialogMessage = 2;
-		private const int BeginModalDialogMessage = 3;
+		private const int AfterAddedToControlTreeMessage = 2;
+		private const int AboutToBeAddedToControlTreeMessage = 3;
 
-		private MenuLayoutEnum LAYOUT = MenuLayoutEnum.Horizontal;
+		private MenuLayoutEnum lastLeftParentLayout = MenuLayoutEnum.Horizontal;
 
-		private readonly ScriptDefCollection scriptDefCollection_Field = new ScriptDefCollection();
+		private readonly ScriptDefCollection clientScripts = new ScriptDefCollection();
 		/// <summary>
 		/// Constructor.
 		/// </summary>
@@ -115,11 +115,11 @@ namespace C1.Web.C1Command
 		{
 			get
 			{
-				return scriptDefCollection_Field;
+				return clientScripts;
 			}
 			set
 			{
-				scriptDefCollection_Field.AssignFrom(value);
+				clientScripts.AssignFrom(value);
 			}
 		}
 
@@ -142,8 +142,8 @@ namespace C1.Web.C1Command
 		{
 			bool inDesignMode = (Site != null && Site.DesignMode);
 			// The designer host has no request, so design mode always renders as IE.
-			string versionK = inDesignMode ? "IE" : this.Context.Request.Browser.Browser.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
-			bool isIE = (versionK == "IE");
+			string browser = inDesignMode ? "IE" : this.Context.Request.Browser.Browser.ToUpper(System.Globalization.CultureInfo.InvariantCulture);
+			bool isIE = (browser == "IE");
         
 			// Requesting a postback reference makes the page emit the postback script, even though
 			// the result is discarded.
@@ -294,12 +294,12 @@ namespace C1.Web.C1Command
 				case ParentLayoutChangedMessage:
 					ProcessNewParentLayout();
 					break;
-				case BeginModalDialogMessage:
-					// Records the layout at the moment a modal dialog opens, so EndModalDialog can
+				case AboutToBeAddedToControlTreeMessage:
+					// Records the layout just before the control is added, so the message after it can
 					// re-layout only if the layout changed.
-					LAYOUT = ParentLayout;
+					lastLeftParentLayout = ParentLayout;
 					break;
-				case EndModalDialogMessage:
+				case AfterAddedToControlTreeMessage:
 					if (ParentLayout != LastLeftParentLayout)
 						ProcessNewParentLayout();
 					break;
@@ -315,13 +315,13 @@ namespace C1.Web.C1Command
 		}
 
 		/// <summary>
-		/// Returns last left out-dialog orientation.
+		/// Returns the parent orientation recorded before the control was added.
 		/// </summary>
 		protected MenuLayoutEnum LastLeftParentLayout
 		{
 			get
 			{
-				return LAYOUT;
+				return lastLeftParentLayout;
 			}
 		}
 
@@ -752,11 +752,11 @@ namespace C1.Web.C1Command
 		{
 			get
 			{
-				return imageWidth_Field;
+				return imageWidth;
 			}
 			set
 			{
-				imageWidth_Field = value;
+				imageWidth = value;
 			}
 		}
 
@@ -774,11 +774,11 @@ namespace C1.Web.C1Command
 		{
 			get
 			{
-				return imageHeight_Field;
+				return imageHeight;
 			}
 			set
 			{
-				imageHeight_Field = value;
+				imageHeight = value;
 			}
 		}
 
@@ -851,15 +851,14 @@ namespace C1.Web.C1Command
 				// button is released.
 				if (IsPushed)
 				{
-					C1WebToolBarStyle s = SelectedStyle.GetInheritedStyle(GetBaseComposedStyle("SelectedStyle"));
 					output.WriteAttribute("c1c_prev_state_style", st.GetCssString());
 					output.WriteAttribute("c1c_prev_state_img_url", st.ImageUrl);
-					st.CopyFrom(s);
+					st.CopyFrom(selSt);
 				}
 
 				// Without a container this stays at its initial empty value, so the image is
 				// hidden or not displayed.
-				c_prev_image_url = st.ImageUrl;
+				prevImageUrl = st.ImageUrl;
 
 				// Write owner JS-placeholder to enable <IMG>-control generation capabilities.
 				output.WriteAttribute("ownerContainer", container.ID);
@@ -886,9 +885,9 @@ namespace C1.Web.C1Command
 
 
 
-		private string c_prev_image_url = "";
-		private Unit imageWidth_Field = Unit.Empty;
-		private Unit imageHeight_Field = Unit.Empty;
+		private string prevImageUrl = "";
+		private Unit imageWidth = Unit.Empty;
+		private Unit imageHeight = Unit.Empty;
 
 		/// <summary>
 		/// Render inner HTML into renderer.
@@ -897,7 +896,7 @@ namespace C1.Web.C1Command
 		{
 			bool IS_IE = DesignHelpers.IsInternetExplorer(this, this.Context);
 
-			string IMGUrl = c_prev_image_url;
+			string IMGUrl = prevImageUrl;
 			string IMGId = this.ImageID;
 
 			string IMGStyle = "margin:3px;";
