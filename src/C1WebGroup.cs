@@ -120,14 +120,14 @@ namespace C1.Web.C1Command
 		private void AdjustToSingleExpandedMode(C1WebGroupBarItemsContainer justExpanded)
 		{
 			bool isDesignTime = (Site != null) && Site.DesignMode;
-			bool isFirst = false;
+			bool foundFirst = false;
 			for(int i = 0; i<Controls.Count; i++)
 			{
 				C1WebGroup group = Controls[i] as C1WebGroup;
 				if(group != null && group.IsExpanded)
 				{
 					C1WebGroupBarItemsContainer itemsContainer = group.ItemsContainer;
-					if(isFirst || (justExpanded != null && itemsContainer != justExpanded) )
+					if(foundFirst || (justExpanded != null && itemsContainer != justExpanded) )
 					{
 						// At design time the change goes through DesignHelpers so the designer
 						// sees the property change; a plain assignment is used at run time.
@@ -142,7 +142,7 @@ namespace C1.Web.C1Command
 					}
 					else
 					{
-						isFirst = true;
+						foundFirst = true;
 					}
 				}
 			}

@@ -29,7 +29,7 @@ namespace C1.Web.C1Command
 		/// These four styles are created together in CreateControlStyle and stay null until it
 		/// runs, so always read them through the properties.
 		/// </summary>
-		C1WebToolBarStyle _DisasbledItemStyle = null;
+		C1WebToolBarStyle _DisabledItemStyle = null;
 		C1WebToolBarStyle _SelectedItemStyle = null;
 		C1WebToolBarStyle _HoverItemStyle = null;
 		C1WebToolBarStyle _ItemStyle = null;
@@ -58,7 +58,7 @@ namespace C1.Web.C1Command
 					// set by user, and tracks view state if needed
 					CreateControlStyle();
 				}
-				return _DisasbledItemStyle;
+				return _DisabledItemStyle;
 			}
 		}
 
@@ -264,11 +264,10 @@ namespace C1.Web.C1Command
 			_SelectedItemStyle.BorderColor = Color.White; 
 			_SelectedItemStyle.BorderStyle = BorderStyle.Inset;
 
-			_DisasbledItemStyle = new C1WebToolBarStyle();
-			_DisasbledItemStyle.ForeColor = Color.Gray;
+			_DisabledItemStyle = new C1WebToolBarStyle();
+			_DisabledItemStyle.ForeColor = Color.Gray;
 
-			Style style =base.CreateControlStyle();
-			return style;
+			return base.CreateControlStyle();
 			
 		}
 
@@ -643,7 +642,7 @@ namespace C1.Web.C1Command
 		/// settings are inherited down the chain of nested bars. Returns null if the property is
 		/// missing or is not a C1WebToolBarStyle.
 		/// </summary>
-		C1WebToolBarStyle GetComposedStyle(string propertyName,string methodName)//Get propery value
+		C1WebToolBarStyle GetComposedStyle(string propertyName,string parentPropertyName)//Get propery value
 		{
 			PropertyDescriptor property	= TypeDescriptor.GetProperties(this)[propertyName];
 			if (property == null)  return null;
@@ -655,7 +654,7 @@ namespace C1.Web.C1Command
 			C1WebToolBarContainerBase baseParent = Parent as C1WebToolBarContainerBase;
 			if(baseParent != null)
 			{
-				C1WebToolBarStyle parentStyle = baseParent.GetComposedStyle(methodName);
+				C1WebToolBarStyle parentStyle = baseParent.GetComposedStyle(parentPropertyName);
 				if(parentStyle != null)
 				{
 					newStyle.MergeWith(parentStyle);

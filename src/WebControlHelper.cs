@@ -134,14 +134,14 @@ namespace C1.Web.C1Command
 		static public string GetStyleAttributeValue(string ss)
 		{
 			// the Attribute for Cascading Style Sheet be represont as "STYLE"
-			int A = ss.IndexOf("style=");
+			int start = ss.IndexOf("style=");
 			// A match at index 0 is treated as not found, so a string that starts with "style="
 			// yields an empty result.
-			if (A <= 0)
-				A = ss.IndexOf("STYLE=");
-			if (A <= 0)
-				A = ss.IndexOf("Style=");
-			if (A <= 0)
+			if (start <= 0)
+				start = ss.IndexOf("STYLE=");
+			if (start <= 0)
+				start = ss.IndexOf("Style=");
+			if (start <= 0)
 				return string.Empty;	// not found
 
 			// and we could not found the Attribute of Cascading Style Sheet after this line.
@@ -157,15 +157,15 @@ namespace C1.Web.C1Command
 			//				</C1Menu2Item>
 			//				<C1Menu2Item UniqueID="Menu11_Item1" Text="Item 2" ItemImagePosition="TopLeft"/>
 			//			</C1Menu2>
-			int B = ss.IndexOf('>');		// end of the first line
+			int tagEnd = ss.IndexOf('>');		// end of the first line
 			// Only a style attribute inside the first tag counts; one that appears after the first
 			// '>' is ignored.
-			if (A > B)
+			if (start > tagEnd)
 				return string.Empty;
 
 			// Skips the seven characters of "style=" plus its opening quote, e.g. an attribute
 			// found at 40 puts the value start at 47.
-			A += 7;		// move string pointer behind the opening quote of "style="
+			start += 7;		// move string pointer behind the opening quote of "style="
 
 			// get next closing quote char ' or ", which ends the value.
 			//
@@ -174,23 +174,23 @@ namespace C1.Web.C1Command
 			//		 but user might use different setting when write schema
 			//		 for these attributes.
 			//
-			int C = ss.IndexOfAny(new char[]{
+			int quote = ss.IndexOfAny(new char[]{
 											'"',
 											'\''
-										} ,A);
-			if (C < 0)
+										} ,start);
+			if (quote < 0)
 				return string.Empty;	// no closing quote
 			// Takes the text up to the next quote of either kind, so a value opened with one quote
 			// kind and holding the other ends early.
-			return ss.Substring(A,C-A);
+			return ss.Substring(start,quote-start);
 		}
 
         // appends a CSS attribute when the collection holds a value for it
-        static void AppendCssAttribute(StringBuilder D, CssStyleCollection defaultValue, string name)
+        static void AppendCssAttribute(StringBuilder sb, CssStyleCollection styles, string name)
         {
-            string s = defaultValue[name];
+            string s = styles[name];
             if (s != null && s.Length > 0)
-                D.AppendFormat("{0}:{1};", name, s);
+                sb.AppendFormat("{0}:{1};", name, s);
         }
 
 		/// <summary>
@@ -443,7 +443,7 @@ namespace C1.Web.C1Command
 		/// <summary>
 		/// Writes only values that are set; ReadStyleAttributes reads the same prefixed names back.
 		/// </summary>
-		static public void WriteStyleAttributes(System.Web.UI.WebControls.Style style,string ns,string name,string prefix,XmlTextWriter writer)
+		static public void WriteStyleAttributes(System.Web.UI.WebControls.Style style,string prefix,string ns,string state_prefix,XmlTextWriter writer)
 		{
 			// get type converter for Converting title color from Color string representing
 			// name of color or "{ red,green,blue,alpha}" to String like this "#RRGGBB"
@@ -451,59 +451,59 @@ namespace C1.Web.C1Command
 
 			// title color
 			if (!style.ForeColor.IsEmpty)
-				writer.WriteAttributeString(ns,prefix+"ForeColor",name,
+				writer.WriteAttributeString(prefix,state_prefix+"ForeColor",ns,
 					conv.ConvertToString(null,CultureInfo.InvariantCulture,style.ForeColor));
 
 			// title color
 			if (!style.BackColor.IsEmpty)
-				writer.WriteAttributeString(ns,prefix+"BackColor",name,
+				writer.WriteAttributeString(prefix,state_prefix+"BackColor",ns,
 					conv.ConvertToString(null,CultureInfo.InvariantCulture,style.BackColor));
 
 			if (!style.Font.Size.IsEmpty)
 			{
 				FontUnitConverter conv2 = new FontUnitConverter();
-				writer.WriteAttributeString(ns,prefix+"Font-Size",name,
+				writer.WriteAttributeString(prefix,state_prefix+"Font-Size",ns,
 					conv2.ConvertToString(null,CultureInfo.InvariantCulture,style.Font.Size));
 			}
 			if (style.Font.Names != null && style.Font.Names.Length > 0)
 			{
 				FontNamesConverter conv3 = new FontNamesConverter();
-				writer.WriteAttributeString(ns,prefix+"Font-Names",name,
+				writer.WriteAttributeString(prefix,state_prefix+"Font-Names",ns,
 					conv3.ConvertToString(null,CultureInfo.InvariantCulture,style.Font.Names));
 			}
 			// title font style
 			if (style.Font.Bold)
-				writer.WriteAttributeString(ns,prefix+"Font-Bold",name,"true");
+				writer.WriteAttributeString(prefix,state_prefix+"Font-Bold",ns,"true");
 
 			// title font style
 			if (style.Font.Italic)
-				writer.WriteAttributeString(ns,prefix+"Font-Italic",name,"true");
+				writer.WriteAttributeString(prefix,state_prefix+"Font-Italic",ns,"true");
 
 			// title font style
 			if (style.Font.Overline)
-				writer.WriteAttributeString(ns,prefix+"Font-Overline",name,"true");
+				writer.WriteAttributeString(prefix,state_prefix+"Font-Overline",ns,"true");
 
 			// title font style
 			if (style.Font.Strikeout)
-				writer.WriteAttributeString(ns,prefix+"Font-Strikeout",name,"true");
+				writer.WriteAttributeString(prefix,state_prefix+"Font-Strikeout",ns,"true");
 
 			// title font style
 			if (style.Font.Underline)
-				writer.WriteAttributeString(ns,prefix+"Font-Underline",name,"true");
+				writer.WriteAttributeString(prefix,state_prefix+"Font-Underline",ns,"true");
 
 			// title border color
 			if (!style.BorderColor.IsEmpty)
-				writer.WriteAttributeString(ns,prefix+"BorderColor",name,
+				writer.WriteAttributeString(prefix,state_prefix+"BorderColor",ns,
 					conv.ConvertToString(null,CultureInfo.InvariantCulture,style.BorderColor));
 
 			// title border style
 			if (style.BorderStyle != BorderStyle.NotSet)
-				writer.WriteAttributeString(ns,prefix+"BorderStyle",name,
+				writer.WriteAttributeString(prefix,state_prefix+"BorderStyle",ns,
 					style.BorderStyle.ToString());
 			
 			// title border width
 			if (!style.BorderWidth.IsEmpty)
-				writer.WriteAttributeString(ns,prefix+"BorderWidth",name,
+				writer.WriteAttributeString(prefix,state_prefix+"BorderWidth",ns,
 					style.BorderWidth.ToString());
 
 		}
@@ -511,7 +511,7 @@ namespace C1.Web.C1Command
 		/// <summary>
 		/// Absent attributes leave the style as it was, so this merges onto the existing values.
 		/// </summary>
-		static public void ReadStyleAttributes(System.Web.UI.WebControls.Style style,string ns,string prefix,XmlTextReader reader)
+		static public void ReadStyleAttributes(System.Web.UI.WebControls.Style style,string ns,string state_prefix,XmlTextReader reader)
 		{
 			string att;
 
@@ -520,56 +520,56 @@ namespace C1.Web.C1Command
 			WebColorConverter conv = new WebColorConverter();
 
 			// title color
-			if ((att = reader[prefix + "ForeColor", ns]) != null)
+			if ((att = reader[state_prefix + "ForeColor", ns]) != null)
 				style.ForeColor = (Color)conv.ConvertFromString(null,CultureInfo.InvariantCulture,att);
 
 			// title color
-			if ((att = reader[prefix + "BackColor", ns]) != null)
+			if ((att = reader[state_prefix + "BackColor", ns]) != null)
 				style.BackColor = (Color)conv.ConvertFromString(null,CultureInfo.InvariantCulture,att);
 
 			// title font size
-			if ((att = reader[prefix + "Font-Size", ns]) != null)
+			if ((att = reader[state_prefix + "Font-Size", ns]) != null)
 			{
 				FontUnitConverter conv2 = new FontUnitConverter();
 				style.Font.Size = (FontUnit)conv2.ConvertFromString(null,CultureInfo.InvariantCulture,att);
 			}
 
-			if ((att = reader[prefix + "Font-Names", ns]) != null)
+			if ((att = reader[state_prefix + "Font-Names", ns]) != null)
 			{
 				FontNamesConverter conv3 = new FontNamesConverter();
 				style.Font.Names = (string[])conv3.ConvertFromString(null,CultureInfo.InvariantCulture,att);
 			}
 
 			// title font style
-			if ((att = reader[prefix + "Font-Bold", ns]) != null && att == "true")
+			if ((att = reader[state_prefix + "Font-Bold", ns]) != null && att == "true")
 				style.Font.Bold = true;
 
 			// title font style
-			if ((att = reader[prefix + "Font-Italic", ns]) != null && att == "true")
+			if ((att = reader[state_prefix + "Font-Italic", ns]) != null && att == "true")
 				style.Font.Italic = true;
 
 			// title font style
-			if ((att = reader[prefix + "Font-Overline", ns]) != null && att == "true")
+			if ((att = reader[state_prefix + "Font-Overline", ns]) != null && att == "true")
 				style.Font.Overline = true;
 
 			// title font style
-			if ((att = reader[prefix + "Font-Strikeout", ns]) != null && att == "true")
+			if ((att = reader[state_prefix + "Font-Strikeout", ns]) != null && att == "true")
 				style.Font.Strikeout = true;
 
 			// title font style
-			if ((att = reader[prefix + "Font-Underline", ns]) != null && att == "true")
+			if ((att = reader[state_prefix + "Font-Underline", ns]) != null && att == "true")
 				style.Font.Underline = true;
 
 			// title border color
-			if ((att = reader[prefix + "BorderColor", ns]) != null)
+			if ((att = reader[state_prefix + "BorderColor", ns]) != null)
 				style.BorderColor = (Color)conv.ConvertFromString(null,CultureInfo.InvariantCulture,att);
 
 			// title border style
-			if ((att = reader[prefix + "BorderStyle", ns]) != null) 
+			if ((att = reader[state_prefix + "BorderStyle", ns]) != null) 
 				style.BorderStyle = (BorderStyle)TypeDescriptor.GetConverter(typeof(BorderStyle)).ConvertFromString(null,CultureInfo.InvariantCulture,att);
 
 			// title border width
-			if ((att = reader[prefix + "BorderWidth", ns]) != null)
+			if ((att = reader[state_prefix + "BorderWidth", ns]) != null)
 				style.BorderWidth = new Unit(att);
 
 		}
