@@ -364,8 +364,8 @@ namespace C1.Web.C1Command
     protected override void Render(HtmlTextWriter output)
     {
       MenuLayoutEnum layout = GetMenuLayout();
-      string oscript = (layout == MenuLayoutEnum.Horizontal) ? "span" : "div";
-      output.WriteBeginTag(oscript);
+      string tagName = (layout == MenuLayoutEnum.Horizontal) ? "span" : "div";
+      output.WriteBeginTag(tagName);
 
       WebControlHelper.WriteAttributeIfNotEmpty(output, "ID", this.ID);
       if (layout == MenuLayoutEnum.Horizontal)
@@ -396,7 +396,7 @@ namespace C1.Web.C1Command
         }
       }
 
-      output.WriteEndTag(oscript);  // "div"/"span"
+      output.WriteEndTag(tagName);  // "div"/"span"
     }
 
     void SaveTreeRecursive(XmlTextWriter xtw, string prefix, string ns, bool styles)
@@ -467,7 +467,7 @@ namespace C1.Web.C1Command
 
           // children...
 
-          C1SubMenu tsm = mItem != null ? mItem.SubMenu : null;
+          C1SubMenu tsm = mItem.SubMenu;
           if (tsm != null)
             tsm.SaveTreeRecursive(xtw, prefix, ns, styles);
 

@@ -416,9 +416,9 @@ namespace C1.Web.C1Command
 
 	#region Serialize
 		/// <summary>
-		/// Renders combined properties as QWCSS style.
+		/// Renders combined properties as CSS style.
 		/// </summary>
-		/// <returns>Renders combined properties as QWCSS style.</returns>
+		/// <returns>Renders combined properties as CSS style.</returns>
 		internal string ToCssString()
 		{
 			// The parent's CSS comes first, so this style's declarations follow it and win in the

@@ -167,7 +167,7 @@ namespace C1.Web.C1Command
 				}
 			}
 			#endregion
-			#region C1QWCSS Methods
+			#region CSS Methods
 
 			protected internal override string MakeStyles(bool nested)
 			{
@@ -198,7 +198,7 @@ namespace C1.Web.C1Command
 					}
 				}
 				// Same order as MakeStyles, using the CSS property name.
-				return res + string.Format("z-index:{0};", this.ZIndex); ;
+				return res + string.Format("z-index:{0};", this.ZIndex);
 			}
 
 			// set ZIndex based on level

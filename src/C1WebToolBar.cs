@@ -116,8 +116,8 @@ namespace C1.Web.C1Command
 		/// </summary>
 		internal static bool IsInternetExplorer(Control control, HttpContext context)
 		{
-			string Browser = ((DesignHelpers.IsInDesignMode(control)==true) ? "IE" : context.Request.Browser.Browser.ToUpper(CultureInfo.InvariantCulture));
-			return (Browser == "IE");
+			string browser = IsInDesignMode(control) ? "IE" : context.Request.Browser.Browser.ToUpper(CultureInfo.InvariantCulture);
+			return (browser == "IE");
 		}
 		#endregion
 	}

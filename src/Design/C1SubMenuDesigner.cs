@@ -43,7 +43,7 @@ namespace C1.Web.C1Command.Design
 		/// <summary>
 		/// Saved item styles, keyed by item ID
 		/// </summary>
-		private Hashtable m_idesdesigners = new Hashtable();
+		private Hashtable m_savedItemStyles = new Hashtable();
 
 		/// <summary>
 		/// Used to store original Width value of HTMLControlDesigner
@@ -238,7 +238,7 @@ namespace C1.Web.C1Command.Design
 				HtmlControlDesigner idsgnr = m_host.GetDesigner(ca) as HtmlControlDesigner;
 
 				// capture original values
-				m_idesdesigners[ca.ID] = new StyleStateSaver(idsgnr.Behavior);
+				m_savedItemStyles[ca.ID] = new StyleStateSaver(idsgnr.Behavior);
 			}
 			// also get the child menu's width
 			m_wasWidth = Behavior.GetAttribute("width", true);
@@ -294,16 +294,16 @@ namespace C1.Web.C1Command.Design
 			// restore the child's child items, as they may change at design-time
 			foreach(Control ca in _Submenu.Controls)
 			{
-				StyleStateSaver dent = m_idesdesigners[ca.ID] as StyleStateSaver;
-				if (dent != null)
+				StyleStateSaver saved = m_savedItemStyles[ca.ID] as StyleStateSaver;
+				if (saved != null)
 				{
 					HtmlControlDesigner idsgnr = m_host.GetDesigner(ca) as HtmlControlDesigner;
-					dent.RestoreStyles(idsgnr.Behavior);
+					saved.RestoreStyles(idsgnr.Behavior);
 				}
 			}
 			// The saved styles are cleared after restoring so that the next Collapse starts from
 			// fresh values.
-			m_idesdesigners.Clear();
+			m_savedItemStyles.Clear();
 			
 			// restore the child menu's width
 			if(m_wasWidth != null)

@@ -26,7 +26,7 @@ namespace C1.Web.C1Command.Design
 		private IComponentChangeService m_ccs = null;
 		protected IDesignerHost m_host = null;
 		protected DesignerVerbCollection m_verbs = null;
-		private DesignerVerbCollection m_vcMy = null;
+		private DesignerVerbCollection m_parentVerbs = null;
 
 		#region ** initialization
 		public override void Initialize(IComponent component) 
@@ -205,10 +205,10 @@ namespace C1.Web.C1Command.Design
 		public override void OnSetParent()
 		{
 			// reset custom verbs (remove those offered from the old parent)
-			if (m_vcMy != null)
-				for (int i=0; i<m_vcMy.Count; i++)
-					m_verbs.Remove(m_vcMy[i]);
-			m_vcMy = null;
+			if (m_parentVerbs != null)
+				for (int i=0; i<m_parentVerbs.Count; i++)
+					m_verbs.Remove(m_parentVerbs[i]);
+			m_parentVerbs = null;
 			// if control is a child of a container see if it supports additional ('parent') verbs and add ones source
 			System.Web.UI.Control c = this.Component as System.Web.UI.Control;
 			if (c == null)
@@ -221,11 +221,11 @@ namespace C1.Web.C1Command.Design
 			ArrayList list = cd.GetSharedWithChildrenVerbs();
 			if (list == null || list.Count == 0)
 				return;
-			m_vcMy = new DesignerVerbCollection();
+			m_parentVerbs = new DesignerVerbCollection();
 			for (int i=0; i<list.Count; i++)
 			{
 				DesignerVerb v = (DesignerVerb)list[i];
-				m_vcMy.Add(v);
+				m_parentVerbs.Add(v);
 				// Each shared verb is inserted at index 0, so the parent's verbs end up ahead of
 				// this designer's own verbs, in reverse order.
 				m_verbs.Insert(0, v);
